@@ -2,19 +2,6 @@ using System;
 
 using UnityEngine;
 
-//$ When pressed, then depeding on button id there can performed appropriate logic.
-public enum eButtonID {
-    /// <summary>
-    /// Each value is passed to onClickButton so listeners can branch on which button was pressed.
-    /// </summary>
-    Panel_1_Button_Quests,
-    Panel_1_Button_Dialogs,
-    Panel_2_Button_1,
-    Panel_Dialogs_Button_1,
-    Action_Button_1,
-    Action_Button_2,
-}
-
 /// <summary>
 /// Relays clicks, Escape and per-frame updates to listeners and switches which page's
 /// IconGlueMaster is updating.

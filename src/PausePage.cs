@@ -163,6 +163,6 @@ public class PausePage : GUIPage
 		if (close_reason == eButtonID.ExitToMenu)
 			Application.LoadLevel("Menu");
 		if (close_reason == eButtonID.RestartGame)
-			Application.LoadLevel("Level1");
+			Application.LoadLevel("Level" + Game.singleton.LevelID);
 	}
 }

@@ -113,7 +113,7 @@ public class Tower : MonoBehaviour {
 		// removed. This assumes that layer is one of the three, so that the subtraction clears
 		// just its bit.
 		physics_layer = ( 1 << LayerMask.NameToLayer("UnitRed") ) + ( 1 << LayerMask.NameToLayer("UnitBlue") ) + ( 1 << LayerMask.NameToLayer("UnitGreen") );
-		if( race != eRace.NONE )
+		if( race != eRace.None )
 			physics_layer -= ( 1 << ( Commons._Singleton._UnitLayers[ (int)race ] & 0x1F ) );
 	}
 	public	void	onLevelChanged( int _level )

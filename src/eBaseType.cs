@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum eBaseType {
+	Factory,
+	Tower,
+	Lab
+}
