@@ -80,6 +80,15 @@ public class Game : MonoBehaviour
         Invoke("ShowToAd", 10.0f);
     }
 
+    void OnDestroy()
+    {
+        // The events are static, so a level that is left must not answer them in the next one.
+        onUnitCreated -= EvUnitCreated;
+        onUnitDestroyed -= EvUnitDestroyed;
+        onGameWon -= EvGameWon;
+        onGameOver -= EvGameOver;
+    }
+
     void ShowToAd()
     {
         if (SaveGame.getLevelStatus(3) == eLevelStatus.unlocked)
