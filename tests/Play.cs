@@ -21,7 +21,12 @@ static class Play
 
     public static void Run(params string[] lines)
     {
-        foreach (string line in lines) Program.Run(line);
+        foreach (string line in lines)
+        {
+            Program.Run(line);
+            // A script's exception is reported and play goes on, as in Unity: no test may cause one.
+            Assert.DoesNotContain(Player.Log, l => l.StartsWith("error"));
+        }
     }
 
     /// <summary>Boots, loads the level and plays until the match runs.</summary>
