@@ -308,7 +308,9 @@ public class Base : MonoBehaviour {
             // Attackers are divided by the defense ratio and rounded down: 10 attackers at ratio 2
             // remove 5 defenders.
             int my_damages = Mathf.FloorToInt(unit.TroopsNo / Commons._Singleton.GetDefenseRatio(_Type,_Level));
-            _Troops -= my_damages;
+            // The field takes the damage first: a recount must not see the old race below zero.
+            _troops -= my_damages;
+            if(_troops >= 0) _Troops = _troops;
 
             // Exactly zero leaves the building neutral. Below zero, the attacker captures it with
             // the surplus: 3 defenders hit for 5 leave 2 of the attacker's race. Either way the
