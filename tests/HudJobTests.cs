@@ -95,7 +95,7 @@ public class HudJobTests
         glue.UpdateLepy(MenuSystem.singleton.GUICamera);
         Assert.Equal(scale * 2f, glue.transform.localScale.x, 3);
 
-        Unit unit = Rules.MakeUnit(eRace.Red, 3);
+        Unit unit = RuleTests.MakeUnit(eRace.Red, 3);
         Play.Run("wait 0.05");
         unit.SendMessage("FootHitL");
         unit.SendMessage("FootHitR");

@@ -182,7 +182,7 @@ public class MatchJobTests
     public void J20_LosingShowsTheDefeatPageAndReturnsToLevelSelection()
     {
         Play.Match();
-        Play.Base("RedFactory").DeployTroops(Rules.MakeUnit(eRace.Blue, 100));
+        Play.Base("RedFactory").DeployTroops(RuleTests.MakeUnit(eRace.Blue, 100));
         Assert.Equal(eGameMode.GameLost, Game.singleton.mode);
         Assert.Equal(Play.Find("GameLostPage").transform.position, Play.GuiCamera);
 
