@@ -65,7 +65,7 @@ public abstract class AbstractGoTween
     internal bool running;
     internal float elapsed;
 
-    public abstract float duration { get; }
+    internal abstract float duration { get; }
 
     public void setOnCompleteHandler(Action<AbstractGoTween> onComplete) { on_complete = onComplete; }
 
@@ -185,7 +185,7 @@ public class GoTween : AbstractGoTween
         on_complete = onComplete;
     }
 
-    public override float duration { get { return tween_duration; } }
+    internal override float duration { get { return tween_duration; } }
 
     internal override void Seek(float time)
     {
@@ -208,7 +208,7 @@ public class GoTweenFlow : AbstractGoTween
         return this;
     }
 
-    public override float duration
+    internal override float duration
     {
         get { float end = 0f; foreach (KeyValuePair<float, GoTween> i in items) end = Math.Max(end, i.Key + i.Value.duration); return end; }
     }
@@ -249,7 +249,7 @@ public class GoTweenChain : AbstractGoTween
     float one_pass { get { float d = 0f; foreach (GoTween t in items) d += t.duration; return d; } }
 
     /// <summary>-1 iterations loop forever.</summary>
-    public override float duration { get { return iterations < 0 ? float.MaxValue : one_pass * iterations; } }
+    internal override float duration { get { return iterations < 0 ? float.MaxValue : one_pass * iterations; } }
 
     internal override void Seek(float time)
     {

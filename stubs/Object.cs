@@ -239,9 +239,9 @@ namespace UnityEngine
             if (value != null) value.children.Add(this);
         }
 
-        public Transform root { get { return parent_transform == null ? this : parent_transform.root; } }
+        internal Transform root { get { return parent_transform == null ? this : parent_transform.root; } }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {
@@ -264,13 +264,13 @@ namespace UnityEngine
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
             return parent_transform == null ? local : parent_transform.TransformPoint(local);
         }
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parent_transform != null) p = parent_transform.InverseTransformPoint(p);
             Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; }
+        internal Material(Material source) { name = source.name; color = source.color; }
     }
 
     public class Renderer : Component

@@ -37,10 +37,10 @@ public class HudJobTests
         hud.ButtonRoot = red.gameObject;
         Play.Run("wait 0.05");
         Vector3 over_base = Camera.main.WorldToScreenPoint(red.transform.position);
-        Assert.True(Vector3.Distance(new Vector3(over_base.x, over_base.y), new Vector3(OnGui(hud.transform).x, OnGui(hud.transform).y)) < 0.5f);
+        Assert.True(Vector3.Distance(new Vector3(over_base.x, over_base.y, 0), new Vector3(OnGui(hud.transform).x, OnGui(hud.transform).y, 0)) < 0.5f);
         Vector3 over_pivot = Camera.main.WorldToScreenPoint(red._ShieldPivot.position);
         Vector3 shield = OnGui(red._ShieldPivot.GetComponent<TroopsShield>()._Shield.transform);
-        Assert.True(Vector3.Distance(new Vector3(over_pivot.x, over_pivot.y), new Vector3(shield.x, shield.y)) < 0.5f);
+        Assert.True(Vector3.Distance(new Vector3(over_pivot.x, over_pivot.y, 0), new Vector3(shield.x, shield.y, 0)) < 0.5f);
     }
 
     [Fact]
