@@ -350,8 +350,8 @@ public static class Scenes
 
         StartGamePage start = Page<StartGamePage>("StartGamePage", menu.transform, 0f, gui_camera);
         system.StartGamePage = start;
-        start._Tlo = Element(Sprite("StartBackground", start.transform, new Vector3(0, 0, 10.5f), "start_background", 20f, 12f, Color.black).gameObject, false);
-        start._StartButton = Element(Sprite("FightBanner", start.transform, new Vector3(0, 0, 10), "fight_banner", 5f, 1.5f, Color.white).gameObject, false);
+        start._Tlo = Backdrop(start.transform, "StartBackground");
+        start._StartButton = Banner(start.transform, "FightBanner");
 
         GamePage page = Page<GamePage>("GamePage", menu.transform, 100f, gui_camera);
         system.GamePage = page;
@@ -383,15 +383,26 @@ public static class Scenes
 
         GameWonPage won = Page<GameWonPage>("GameWonPage", menu.transform, 300f, gui_camera);
         system.GameWonPage = won;
-        won._Tlo = Element(Sprite("WonBackground", won.transform, new Vector3(0, 0, 10.5f), "won_background", 20f, 12f, Color.black).gameObject, false);
-        won._Banner = Element(Sprite("VictoryBanner", won.transform, new Vector3(0, 0, 10), "victory_banner", 5f, 1.5f, Color.white).gameObject, false);
+        won._Tlo = Backdrop(won.transform, "WonBackground");
+        won._Banner = Banner(won.transform, "VictoryBanner");
 
         GameLostPage lost = Page<GameLostPage>("GameLostPage", menu.transform, 400f, gui_camera);
         system.GameLostPage = lost;
-        lost._Tlo = Element(Sprite("LostBackground", lost.transform, new Vector3(0, 0, 10.5f), "lost_background", 20f, 12f, Color.black).gameObject, false);
-        lost._Banner = Element(Sprite("DefeatBanner", lost.transform, new Vector3(0, 0, 10), "defeat_banner", 5f, 1.5f, Color.white).gameObject, false);
+        lost._Tlo = Backdrop(lost.transform, "LostBackground");
+        lost._Banner = Banner(lost.transform, "DefeatBanner");
 
         system.EmptyPage = Page<EmptyPage>("GameEmptyPage", menu.transform, 500f, gui_camera);
+    }
+
+    // A full-screen background and a banner in front of it, on a page that plays by itself.
+    static GUIVisualElement Backdrop(Transform page, string name)
+    {
+        return Element(Sprite(name, page, new Vector3(0, 0, 10.5f), name, 20f, 12f, Color.black).gameObject, false);
+    }
+
+    static GUIVisualElement Banner(Transform page, string name)
+    {
+        return Element(Sprite(name, page, new Vector3(0, 0, 10), name, 5f, 1.5f, Color.white).gameObject, false);
     }
 
     // Anchored in the GUI camera's view: ParentDelta (0,0) is the top left, (1,1) the bottom right.
