@@ -53,13 +53,13 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> found = new List<T>();
-            foreach (Component c in Player.SceneComponents(typeof(T), false)) found.Add((T)(object)c);
+            foreach (Component c in Player.SceneComponents(typeof(T))) found.Add((T)(object)c);
             return found.ToArray();
         }
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            return Player.SceneComponents(type, false).ToArray();
+            return Player.SceneComponents(type).ToArray();
         }
     }
 
@@ -200,9 +200,8 @@ namespace UnityEngine
         public static void print(object message) { Player.Print(message == null ? "Null" : message.ToString()); }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction
+    public sealed class WaitForEndOfFrame { }
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;

@@ -71,7 +71,7 @@ namespace UnityEngine
             RunInvokes();
             Coroutine[] cos = next_frame.ToArray(); next_frame.Clear();
             foreach (Coroutine co in cos) if (Runs(co.owner)) Step(co);
-            foreach (NavMeshAgent agent in SceneComponents(typeof(NavMeshAgent), false).ToArray())
+            foreach (NavMeshAgent agent in SceneComponents(typeof(NavMeshAgent)).ToArray())
                 if (!agent.destroyed && agent.enabled) agent.Move(Time.deltaTime);
             foreach (MonoBehaviour b in Behaviours())
                 if (b.started && Runs(b)) Send(b, "LateUpdate");
@@ -120,11 +120,11 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if (!go.prefab && !go.destroyed) yield return go;
         }
 
-        internal static List<Component> SceneComponents(Type type, bool includeInactive)
+        internal static List<Component> SceneComponents(Type type)
         {
             List<Component> found = new List<Component>();
             foreach (GameObject go in SceneObjects())
-                if (includeInactive || go.activeInHierarchy)
+                if (go.activeInHierarchy)
                     foreach (Component c in go.components) if (type.IsInstanceOfType(c)) found.Add(c);
             return found;
         }
@@ -132,7 +132,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Behaviours()
         {
             List<MonoBehaviour> all = new List<MonoBehaviour>();
-            foreach (Component c in SceneComponents(typeof(MonoBehaviour), false)) all.Add((MonoBehaviour)c);
+            foreach (Component c in SceneComponents(typeof(MonoBehaviour))) all.Add((MonoBehaviour)c);
             return all;
         }
 
@@ -157,11 +157,7 @@ namespace UnityEngine
                 messages[key] = method;
             }
             if (method == null) return false;
-            try
-            {
-                object result = method.Invoke(b, null);
-                if (result is IEnumerator) b.StartCoroutine((IEnumerator)result);
-            }
+            try { method.Invoke(b, null); }
             catch (TargetInvocationException e)
             {
                 // As in Unity, an exception in a script is reported and the frame goes on.
@@ -320,17 +316,13 @@ namespace UnityEngine
             return copy;
         }
 
-        // Unity copies what it serializes: the game's public and [SerializeField] fields; all of its own.
+        // Every field is copied (the game's prefabs never wake, so their private fields hold their
+        // first values); [NonSerialized] engine state is left to start afresh.
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
-            bool engine = from.GetType().Assembly == typeof(Player).Assembly;
             for (Type t = from.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    if (!engine && !f.IsPublic) continue;
-                    f.SetValue(to, MapValue(f.GetValue(from), map));
-                }
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(to, MapValue(f.GetValue(from), map));
             if (from is Behaviour) ((Behaviour)to).enabled = ((Behaviour)from).enabled;
         }
 
