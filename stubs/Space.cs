@@ -187,7 +187,7 @@ namespace UnityEngine
     /// <summary>Walks its transform straight to the destination at speed, on open flat ground.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f;
+        internal float speed = 3.5f;
         public Vector3 velocity;
         Vector3 target;
         bool walking, stopped;
