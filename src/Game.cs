@@ -172,12 +172,12 @@ public class Game : MonoBehaviour
 
             bool b_was_alive = false;
 
-            if (RaceTroopsNo[i] > 0)
+            if (RaceTroopsNo[i] >= 0)
                 b_was_alive = true;
 
             RaceTroopsNo[i] = GetUnitsNo((eRace)i);
 
-            // A race is out when its count drops below zero after having been above zero. Losing
+            // A race is out when its count drops below zero after having been zero or more. Losing
             // the player's race ends the match.
             if (b_was_alive && RaceTroopsNo[i] < 0)
             {

@@ -164,6 +164,25 @@ public class RuleTests
     }
 
     [Fact]
+    public void Recount_ALastBaseTakenWithExactlyOneToSpareEndsTheMatch()
+    {
+        QuietMatch();
+        Play.Base("BlueFactory").DeployTroops(MakeUnit(eRace.Red, 1000));
+        Base tower = Play.Base("BlueTower");
+        tower._Troops = 5;
+        tower.DeployTroops(MakeUnit(eRace.Red, 9));
+        Assert.Equal(1, tower._Troops);
+        Assert.Equal(eGameMode.GameWon, Game.singleton.mode);
+
+        QuietMatch();
+        Base red = Play.Base("RedFactory");
+        red._Troops = 5;
+        red.DeployTroops(MakeUnit(eRace.Blue, 6));
+        Assert.Equal(eRace.Blue, red._Race);
+        Assert.Equal(eGameMode.GameLost, Game.singleton.mode);
+    }
+
+    [Fact]
     public void Recount_EndEventsFireOnlyWhenLeavingTheGameMode()
     {
         Play.Boot();
