@@ -96,7 +96,7 @@ public static class Program
         return new Vector3(p.x, p.y, 0f);
     }
 
-    /// <summary>Each active object with an enabled renderer that a camera sees: its text or sprite, and its alpha below 1.</summary>
+    /// <summary>Each active object with an enabled renderer that a camera sees: its text or sprite, its colour when not white and its alpha below 1.</summary>
     static void Show()
     {
         System.Console.WriteLine("show:");
@@ -112,7 +112,8 @@ public static class Program
             else { what = "material " + (r.sharedMaterial == null ? "none" : r.sharedMaterial.name); color = r.sharedMaterial == null ? Color.white : r.sharedMaterial.color; }
             string name = r.name;
             for (Transform t = r.transform.parent; t != null; t = t.parent) name = t.name + "/" + name;
-            System.Console.WriteLine("  " + name + ": " + what + (color.a < 0.995f ? string.Format(" alpha {0:0.00}", color.a) : ""));
+            string rgb = color.r < 0.995f || color.g < 0.995f || color.b < 0.995f ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " color {0:0.00},{1:0.00},{2:0.00}", color.r, color.g, color.b) : "";
+            System.Console.WriteLine("  " + name + ": " + what + rgb + (color.a < 0.995f ? string.Format(" alpha {0:0.00}", color.a) : ""));
         }
     }
 
