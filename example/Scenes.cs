@@ -82,7 +82,7 @@ public static class Scenes
     {
         SpriteRenderer fader = Sprite("Fader", page, new Vector3(0, 0, 9), "fader", 20f, 12f, Color.black);
         Element(fader.gameObject, false);
-        fader.gameObject.SetActive(false);
+        fader.enabled = false;
         return fader.gameObject;
     }
 

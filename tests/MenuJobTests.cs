@@ -42,7 +42,15 @@ public class MenuJobTests
         Assert.Equal(Selection.transform.position, Play.GuiCamera);
 
         Play.Boot();
-        Assert.Null(Play.Find("Fader"));
+        GUIVisualElement again = Object.FindObjectsOfType<MenuTitlePage>()[0]._Fader;
+        Play.Run("wait 1.5");
+        Assert.False(again.renderer.enabled);
+        Play.Run("key Escape", "wait 0.25");
+        Assert.True(again.gameObject.activeInHierarchy && again.renderer.enabled);
+        Assert.InRange(again.Alpha, 0.1f, 0.9f);
+        Assert.False(Player.QuitRequested);
+        Play.Run("wait 0.5");
+        Assert.True(Player.QuitRequested);
     }
 
     [Fact]
