@@ -263,12 +263,12 @@ public class BorderedGUI : MonoBehaviour
                 break;
 
             case eZaczepienie.LewyDolny:
-                pos.y += Wymiary.y;
+                pos.y -= Wymiary.y;
                 break;
 
             case eZaczepienie.PrawyDolny:
                 pos.x -= Wymiary.x;
-                pos.y += Wymiary.y;
+                pos.y -= Wymiary.y;
                 break;
             case eZaczepienie.LewyCenter:
                 pos.y -= Wymiary.y * 0.5f; 

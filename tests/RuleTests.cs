@@ -365,7 +365,10 @@ public class RuleTests
         Assert.Equal(new Vector3(50, 20, 0), box.renderer.bounds.max);
         box.Zaczepienie = BorderedGUI.eZaczepienie.PrawyDolny;
         box.UpdateSize();
-        Assert.Equal(new Vector3(-100, 40, 0), mesh.bounds.min);
+        Assert.Equal(new Vector3(-100, -40, 0), mesh.bounds.min);
+        box.Zaczepienie = BorderedGUI.eZaczepienie.LewyDolny;
+        box.UpdateSize();
+        Assert.Equal(new Vector3(100, 0, 0), mesh.bounds.max);
         box.Zaczepienie = BorderedGUI.eZaczepienie.LewyCenter;
         box.Pozycja = new Vector2(10, 0);
         box.UpdateSize();
