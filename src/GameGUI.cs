@@ -89,7 +89,7 @@ public class GameGUI : MonoBehaviour
 
     void onGameEnd()
     {
-        play    =   true;
+        play    =   false;
     }
 
     void onGamePause()

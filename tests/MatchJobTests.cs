@@ -171,6 +171,8 @@ public class MatchJobTests
         Play.Run("key Escape");
         Assert.Equal(eGameMode.GameWon, Game.singleton.mode);
         Assert.Equal(eLevelStatus.unlocking, SaveGame.getLevelStatus(2));
+        Play.Run("drag RedFactory NeutralLab");
+        Assert.Empty(Object.FindObjectsOfType<Unit>());
 
         Play.Run("wait 8");
         Assert.Equal(1, Play.Said("sound: victory"));
