@@ -41,20 +41,25 @@ public class CameraControl:MonoBehaviour
         Game.onGameWon+=onGameEnd;
     }
 
+    void OnDisable()
+    {
+        Game.onGameStart-=onGameStart;
+        Game.onGameOver-=onGameEnd;
+        Game.onGameWon-=onGameEnd;
+    }
+
     void onGameStart(){
         play=true;
     }
 
     void onGameEnd(){
-        play=true;
+        play=false;
     }
 
     public void LateUpdate()
     {
         Target.x=Mathf.Clamp(Target.x,_MinMax.min.x,_MinMax.max.x);
-        // The z range is shifted by the bounds centre, unlike x, so the allowed z strip is offset
-        // from the gizmo box drawn below.
-        Target.z=Mathf.Clamp(Target.z,_MinMax.min.z+_MinMax.center.z,_MinMax.max.z+_MinMax.center.z);
+        Target.z=Mathf.Clamp(Target.z,_MinMax.min.z,_MinMax.max.z);
 
         target_pos=Vector3.SmoothDamp(target_pos,Target,ref target_velocity,0.05f);
 

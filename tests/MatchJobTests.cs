@@ -143,6 +143,11 @@ public class MatchJobTests
         Play.Run("drag 640,650 200,650", "wait 1");
         Assert.Equal(15f, CameraControl.singleton.Target.x);
         Assert.True(Camera.main.transform.position.x > 10f);
+
+        CameraControl.singleton._MinMax = new Bounds(new Vector3(0f, 0f, 10f), new Vector3(30f, 0f, 20f));
+        CameraControl.singleton.Target.z = -30f;
+        Play.Run("wait 0.1");
+        Assert.Equal(0f, CameraControl.singleton.Target.z);
     }
 
     [Fact]
