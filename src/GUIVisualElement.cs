@@ -98,12 +98,10 @@ public class GUIVisualElement : MonoBehaviour
 		{
 			children_elements=gameObject.transform.GetComponentsInChildren<GUIVisualElement>(true);
 
-		}
-
-		// children_elements is only assigned when ActOnChildren is set.
-		for (int i=0; i!=children_elements.Length; i++)
-		{
-			children_elements[i].SaveStartColors();
+			for (int i=0; i!=children_elements.Length; i++)
+			{
+				children_elements[i].SaveStartColors();
+			}
 		}
 	}
 

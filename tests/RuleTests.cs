@@ -375,4 +375,11 @@ public class RuleTests
         Assert.Equal(new Vector3(10, -20, 0), mesh.bounds.min);
         Assert.Equal(new Vector3(110, 20, 0), mesh.bounds.max);
     }
+
+    [Fact]
+    public void GUIVisualElement_UpdateChildArrayWithoutActOnChildrenLeavesTheChildrenAlone()
+    {
+        Player.Reset();
+        new GameObject("Element").AddComponent<GUIVisualElement>().UpdateChildArray();
+    }
 }
