@@ -118,7 +118,6 @@ public static class Scenes
             c._TowerMaterials[r] = Mat("Tower" + races[r], c._BannerColors[r]);
             c._LabMaterials[r] = Mat("Lab" + races[r], c._BannerColors[r]);
         }
-        c._UnitLayers = new int[4];
         c.SelectionPrefab = selection_prefab;
         c.TargetPrefab = target_prefab;
         c.UnitPrefabs = unit_prefabs;

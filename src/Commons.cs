@@ -42,8 +42,7 @@ public class Commons : MonoBehaviour
     public Material[] _LabMaterials;
 
     /// <summary>
-    /// Not allocated here: Awake writes indices 0-3, so the serialized array needs at least 4
-    /// entries.
+    /// Allocated in Awake with one layer per race slot 0-3.
     /// </summary>
     [HideInInspector]
     public int[] _UnitLayers;
@@ -90,6 +89,7 @@ public class Commons : MonoBehaviour
         Camera.main.transparencySortMode = TransparencySortMode.Orthographic;
 
         // Slot 0 stays the default layer; slots 1-3 need these named layers in the project.
+        _UnitLayers = new int[4];
         _UnitLayers[0] = 0;
         _UnitLayers[1] = LayerMask.NameToLayer("UnitRed");
         _UnitLayers[2] = LayerMask.NameToLayer("UnitBlue");
