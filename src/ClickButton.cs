@@ -163,6 +163,7 @@ public class ClickButton : MonoBehaviour
 			// Scale ranges from org_scale at 0 down to 95 % of it at 1.
 			root.localScale=Vector3.Lerp(org_scale,org_scale*0.95f,click_timer);
 		}
+		prev_click_timer=click_timer;
 
 
         if(push){

@@ -46,6 +46,7 @@ public class LevelButton : MonoBehaviour {
 	}
 
 	void OpenAsUnlocking(){
+		onOpeningDone = null;
 		GameObject new_fx = (GameObject) Instantiate(_UnlockFXPrefab);
 		new_fx.transform.position = transform.position;
 

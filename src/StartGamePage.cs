@@ -31,6 +31,7 @@ public class StartGamePage : GUIPage
 		print(button);
 		if (button == eButtonID.ExitStartScreen)
 		{
+			flow.destroy();
 			Close();
 		}
 	}

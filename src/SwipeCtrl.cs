@@ -21,6 +21,13 @@ public class SwipeCtrl : MonoBehaviour {
 	 	Game.onGameWon += onGameEnd;
 	}
 
+	void OnDisable()
+	{
+	 	Game.onGameStart -= onGameStart;
+	 	Game.onGameOver -= onGameEnd;
+	 	Game.onGameWon -= onGameEnd;
+	}
+
 	void onGameStart()
 	{
 		play = true;
