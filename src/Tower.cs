@@ -114,7 +114,7 @@ public class Tower : MonoBehaviour {
 		// just its bit.
 		physics_layer = ( 1 << LayerMask.NameToLayer("UnitRed") ) + ( 1 << LayerMask.NameToLayer("UnitBlue") ) + ( 1 << LayerMask.NameToLayer("UnitGreen") );
 		if( race != eRace.None )
-			physics_layer -= ( 1 << ( Commons._Singleton._UnitLayers[ (int)race ] & 0x1F ) );
+			physics_layer -= ( 1 << Commons._Singleton._UnitLayers[ (int)race ] );
 	}
 	public	void	onLevelChanged( int _level )
 	{

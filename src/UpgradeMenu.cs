@@ -76,7 +76,7 @@ public class UpgradeMenu : MonoBehaviour
 		if (selected_base == null)
 			return;
 		
-		// The last bar is the top level, so a base at _Levels length minus 1 can't be upgraded and
+		// The last bar is the top level, so a base at _LevelsBar length minus 1 can't be upgraded and
 		// gets the full view.
 		if (selected_base._Level < _LevelsBar.Length-1)
 			 UpdateStatus();
